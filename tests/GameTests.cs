@@ -149,13 +149,14 @@ public class GameTests : IDisposable
     {
         var transform = panel.transform;
         var group = panel.GetComponent<CanvasGroup>();
+        Func<string> pose = () => transform.localPosition + " " + transform.localEulerAngles + " " + transform.localScale + " " + group.alpha;
         panel.Anim_In_Move(); panel.Anim_In_Rotate(); panel.Anim_In_Scale(); panel.Anim_In_Fade();
         PlayFrames(35);
-        Assert.Equal("(0, 0, 0) (0, 0, 0) (1, 1, 1) 1", transform.localPosition + " " + transform.localEulerAngles + " " + transform.localScale + " " + group.alpha);
+        Assert.Equal("(0, 0, 0) (0, 0, 0) (1, 1, 1) 1", pose());
 
         panel.Anim_Out_Move(); panel.Anim_Out_Rotate(); panel.Anim_Out_Scale(); panel.Anim_Out_Fade();
         PlayFrames(35);
-        Assert.Equal("(0, -100, 0) (0, 0, 90) (0, 0, 0) 0", transform.localPosition + " " + transform.localEulerAngles + " " + transform.localScale + " " + group.alpha);
+        Assert.Equal("(0, -100, 0) (0, 0, 90) (0, 0, 0) 0", pose());
 
         panel.Anim_In_Scale();
         PlayFrames(35);
