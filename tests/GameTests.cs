@@ -86,7 +86,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void NoNetworkOffersTryAgainWhichThenStoresThePuzzles()
+    public void NoNetworkOrAServerErrorOffersTryAgainWhichThenStoresThePuzzles()
     {
         Serve("[]");
         server.Stop();
@@ -94,7 +94,14 @@ public class GameTests : IDisposable
         Assert.Equal("please connect to ineternet to get puzzle!", menu.progressText.text);
         Assert.True(Shown(menu.tryAgain));
 
-        Serve(Puzzles(2), ((IPEndPoint)server.LocalEndpoint).Port);
+        Serve("", ((IPEndPoint)server.LocalEndpoint).Port);
+        menu.TryAgainClick();
+        PlayFrames(5);
+        Assert.Equal("please connect to ineternet to get puzzle!", menu.progressText.text);
+        Assert.True(Shown(menu.tryAgain));
+        Assert.False(Shown(menu.progressBar));
+
+        File.WriteAllText(folder + "/puzzles.json", Puzzles(2));
         menu.TryAgainClick();
         PlayFrames(5);
         Assert.Equal(Stored(2), Stored());

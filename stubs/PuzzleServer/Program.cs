@@ -1,5 +1,6 @@
 // Stand-in for the game's puzzle server: PuzzleServer.exe PORT FILE answers the form POST to
-// /games/getDataMath on 127.0.0.1:PORT with FILE's puzzles whose PuzzleID is above the form's pid.
+// /games/getDataMath on 127.0.0.1:PORT with FILE's puzzles whose PuzzleID is above the form's pid,
+// or with status 500 when FILE can't be read as a JSON array.
 using System;
 using System.IO;
 using System.Linq;
@@ -60,7 +61,15 @@ public static class PuzzleServer
         {
             status = "200 OK";
             var pid = int.Parse(form.Split('&').First(field => field.StartsWith("pid=")).Substring(4));
-            answer = new JArray(JArray.Parse(File.ReadAllText(file)).Where(row => (int)row["PuzzleID"] > pid)).ToString();
+            try
+            {
+                answer = new JArray(JArray.Parse(File.ReadAllText(file)).Where(row => (int)row["PuzzleID"] > pid)).ToString();
+            }
+            catch (Exception e)
+            {
+                status = "500 Internal Server Error";
+                answer = e.Message;
+            }
         }
         var writer = new StreamWriter(stream);
         writer.Write("HTTP/1.1 " + status + "\r\nConnection: close\r\nContent-Length: " + Encoding.UTF8.GetByteCount(answer) + "\r\n\r\n" + answer);

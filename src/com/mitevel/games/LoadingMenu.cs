@@ -151,9 +151,9 @@ namespace com.mitevel.games
             UnityWebRequest www = UnityWebRequest.Post("http://puzzles.example/games/getDataMath", formData);
             yield return www.SendWebRequest();
 
-            // Only network-level failures take the retry path. Any other response is parsed as
-            // puzzle JSON below.
-            if (www.isNetworkError)
+            // Network-level failures and HTTP error statuses take the retry path. Any other
+            // response is parsed as puzzle JSON below.
+            if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log(www.error);
                 progressText.text = "please connect to ineternet to get puzzle!";
@@ -242,6 +242,7 @@ namespace com.mitevel.games
                     tryAgain.gameObject.SetActive(true);
                 }
             }
+            www.Dispose();
             // The spinner is stopped on every outcome, success or failure, so a retry can start a
             // fresh one.
             if (progressBarRoutine != null)
