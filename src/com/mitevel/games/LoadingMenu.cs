@@ -130,7 +130,7 @@ namespace com.mitevel.games
                 string sqlQuery = "SELECT coalesce(max(PuzzleID),0) as pid FROM Puzzles";
 
 
-                using (var cmd = new SqliteCommand(sqlQuery, (SqliteConnection)dbconn))
+                using (var cmd = new SqliteCommand(sqlQuery, dbconn))
                 {
                     using (var reader = cmd.ExecuteReader())
                     {
@@ -193,7 +193,7 @@ namespace com.mitevel.games
                             // rows start a new statement.
                             if (insertCounter == 100)
                             {
-                                using (var cmd = new SqliteCommand(sqlQuery, (SqliteConnection)dbconn))
+                                using (var cmd = new SqliteCommand(sqlQuery, dbconn))
                                 {
                                     cmd.Parameters.AddRange(parameters.ToArray());
                                     cmd.ExecuteNonQuery();
@@ -215,7 +215,7 @@ namespace com.mitevel.games
                         // is 0, so nothing runs here.
                         if (insertCounter != 0)
                         {
-                            using (var cmd = new SqliteCommand(sqlQuery, (SqliteConnection)dbconn))
+                            using (var cmd = new SqliteCommand(sqlQuery, dbconn))
                             {
                                 cmd.Parameters.AddRange(parameters.ToArray());
                                 cmd.ExecuteNonQuery();
