@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using Mono.Data.Sqlite;
 using UnityEngine;
@@ -71,8 +70,7 @@ namespace com.mitevel.games
                 Debug.Log("Just entered to create Sync DB");
                 SqliteConnection.CreateFile(filepath);
                 var conn = "URI=file:" + filepath;
-                IDbConnection dbconn;
-                using (dbconn = new SqliteConnection(conn))
+                using (var dbconn = new SqliteConnection(conn))
                 {
                     dbconn.Open();
 
@@ -80,7 +78,7 @@ namespace com.mitevel.games
                     string sqlQuery = "CREATE TABLE `Puzzles` ( `PuzzleID`\tINTEGER NOT NULL PRIMARY KEY AUTOINCREMENT UNIQUE,  `PuzzleGame`\tTEXT NOT NULL,  `InsertDate`\tDate DEFAULT (datetime(datetime('now'), '+3 hours')),  `UpdateDate`\tDate,  `ModifidedByUserID`\tINTEGER,  FOREIGN KEY(`ModifidedByUserID`) REFERENCES `Users`) ";
 
 
-                    using (var cmd = new SqliteCommand(sqlQuery, (SqliteConnection)dbconn))
+                    using (var cmd = new SqliteCommand(sqlQuery, dbconn))
                     {
 
                         cmd.ExecuteNonQuery();
@@ -90,7 +88,7 @@ namespace com.mitevel.games
                     sqlQuery = "CREATE TABLE `PuzzleStates` (  `PuzzleID`\tINTEGER NOT NULL,  `PuzzleType`\tINTEGER NOT NULL,  `PuzzleState`\tINTEGER DEFAULT 0,  `PuzzleSolveGame`\tTEXT,  `PuzzleTimer`\tTEXT,  `PuzzleScore`\tINTEGER DEFAULT 0,  `PuzzleDown`\tTEXT,  `PuzzleFixed`\tTEXT,  `InsertDate`\tDate DEFAULT (datetime(datetime('now'), '+3 hours')),  `UpdateDate`\tDate,  `ModifidedByUserID`\tINTEGER,  PRIMARY KEY(`PuzzleID`,`PuzzleType`),  FOREIGN KEY(`PuzzleID`) REFERENCES `Users`,  FOREIGN KEY(`ModifidedByUserID`) REFERENCES `Users`) ";
 
 
-                    using (var cmd = new SqliteCommand(sqlQuery, (SqliteConnection)dbconn))
+                    using (var cmd = new SqliteCommand(sqlQuery, dbconn))
                     {
 
                         cmd.ExecuteNonQuery();
